@@ -50,6 +50,7 @@ namespace UnInstaller
             {
 
             }
+            _regValue?.Close();
 
         }
 
@@ -88,6 +89,7 @@ namespace UnInstaller
 
                 }
             }
+            _regValue?.Close();
         }
     }
 }
