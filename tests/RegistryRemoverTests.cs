@@ -17,6 +17,14 @@ namespace UnInstaller.Tests
             return AppDomain.CurrentDomain.ExecuteAssembly("/usr/lib/mono/4.5/installutil.exe", _args);
         }
 
+        static object Read(string _valueName)
+        {
+            using (RegistryKey _run = Registry.CurrentUser.CreateSubKey(_key))
+            {
+                return _run.GetValue(_valueName);
+            }
+        }
+
         [Fact]
         public void UninstallMovesValueOutAndInstallPutsItBack()
         {
@@ -25,37 +33,34 @@ namespace UnInstaller.Tests
             {
                 _run.SetValue(_name, _value);
                 _run.SetValue("OtherProgram", "other");
-                try
-                {
-                    Assert.Equal(0, Run("/uninstall", "UnInstaller.dll"));
-                    Assert.Null(_run.GetValue(_name));
-                    Assert.Equal(_value, File.ReadAllText(_tempFile));
+            }
+            try
+            {
+                Assert.Equal(0, Run("/uninstall", "UnInstaller.dll"));
+                Assert.Null(Read(_name));
+                Assert.Equal(_value, File.ReadAllText(_tempFile));
 
-                    Assert.Equal(0, Run("UnInstaller.dll"));
-                    Assert.Equal(_value, _run.GetValue(_name));
-                    Assert.False(File.Exists(_tempFile));
-                    Assert.Equal("other", _run.GetValue("OtherProgram"));
-                }
-                finally
-                {
-                    _run.DeleteValue(_name, false);
-                    _run.DeleteValue("OtherProgram", false);
-                    File.Delete(_tempFile);
-                }
+                Assert.Equal(0, Run("UnInstaller.dll"));
+                Assert.Equal(_value, Read(_name));
+                Assert.False(File.Exists(_tempFile));
+                Assert.Equal("other", Read("OtherProgram"));
+            }
+            finally
+            {
+                Registry.CurrentUser.DeleteSubKeyTree(_key, false);
+                File.Delete(_tempFile);
             }
         }
 
         [Fact]
         public void NothingToMoveWritesNothing()
         {
-            using (RegistryKey _run = Registry.CurrentUser.CreateSubKey(_key))
-            {
-                _run.DeleteValue(_name, false);
-                Assert.Equal(0, Run("/uninstall", "UnInstaller.dll"));
-                Assert.False(File.Exists(_tempFile));
-                Run("UnInstaller.dll");
-                Assert.Null(_run.GetValue(_name));
-            }
+            Registry.CurrentUser.DeleteSubKeyTree(_key, false);
+            Registry.CurrentUser.CreateSubKey(_key).Close();
+            Assert.Equal(0, Run("/uninstall", "UnInstaller.dll"));
+            Assert.False(File.Exists(_tempFile));
+            Run("UnInstaller.dll");
+            Assert.Null(Read(_name));
         }
 
         [Fact]
