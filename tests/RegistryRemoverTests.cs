@@ -47,7 +47,11 @@ namespace UnInstaller.Tests
             }
             finally
             {
-                Registry.CurrentUser.DeleteSubKeyTree(_key, false);
+                using (RegistryKey _run = Registry.CurrentUser.CreateSubKey(_key))
+                {
+                    _run.DeleteValue(_name, false);
+                    _run.DeleteValue("OtherProgram", false);
+                }
                 File.Delete(_tempFile);
             }
         }
@@ -55,8 +59,10 @@ namespace UnInstaller.Tests
         [Fact]
         public void NothingToMoveWritesNothing()
         {
-            Registry.CurrentUser.DeleteSubKeyTree(_key, false);
-            Registry.CurrentUser.CreateSubKey(_key).Close();
+            using (RegistryKey _run = Registry.CurrentUser.CreateSubKey(_key))
+            {
+                _run.DeleteValue(_name, false);
+            }
             Assert.Equal(0, Run("/uninstall", "UnInstaller.dll"));
             Assert.False(File.Exists(_tempFile));
             Run("UnInstaller.dll");
