@@ -34,14 +34,14 @@ namespace UnInstaller
         {
             string _regKey = GlobalSettings.Default.GlobalRegistryStartupLoc;
             string _valueName = AssemblyInformationAccessor.AssemblyTitle;
-            Microsoft.Win32.RegistryKey _regValue = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(_regKey, true);
+            Microsoft.Win32.RegistryKey _startupKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(_regKey, true);
 
             try
             {
                 // Reading before deleting matters; if the value or key is absent this throws, and
                 // nothing is deleted or written.
-                string sVal = _regValue.GetValue(_valueName).ToString();
-                _regValue.DeleteValue(_valueName, true);
+                string sVal = _startupKey.GetValue(_valueName).ToString();
+                _startupKey.DeleteValue(_valueName, true);
                 // Written only after the delete succeeds, so the file exists only when a value was
                 // moved out of the registry.
                 System.IO.File.WriteAllText(Path.GetTempPath() + TempFileNameStartup, sVal);
@@ -50,7 +50,7 @@ namespace UnInstaller
             {
 
             }
-            _regValue?.Close();
+            _startupKey?.Close();
 
         }
 
@@ -61,7 +61,7 @@ namespace UnInstaller
         {
             string _regKey = GlobalSettings.Default.GlobalRegistryStartupLoc;
             string _valueName = AssemblyInformationAccessor.AssemblyTitle;
-            Microsoft.Win32.RegistryKey _regValue = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(_regKey, true);
+            Microsoft.Win32.RegistryKey _startupKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(_regKey, true);
 
             try
             {
@@ -70,7 +70,7 @@ namespace UnInstaller
                 // ReadToEnd returns the whole file, the exact string saved at uninstall.
                 string _streamReadString = _streamReader.ReadToEnd();
                 _streamReader.Close();
-                _regValue.SetValue(_valueName, _streamReadString);
+                _startupKey.SetValue(_valueName, _streamReadString);
             }
             catch (Exception ex)
             {
@@ -89,7 +89,7 @@ namespace UnInstaller
 
                 }
             }
-            _regValue?.Close();
+            _startupKey?.Close();
         }
     }
 }
